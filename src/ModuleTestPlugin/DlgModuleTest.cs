@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using NDPluginsKit.UISystem;
 using SceneMgr;
-using ResTransferCompontent;
 using ResPlayerPlugin;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,10 +6,7 @@ using System;
 using System.Reflection;
 using ResTransfer;
 using System.Xml;
-using Miu;
-using ResTransfer.ResManage;
 using Action = System.Action;
-using Tomato.Loader;
 
 namespace ModuleTestPlugin
 {
@@ -54,6 +51,7 @@ namespace ModuleTestPlugin
 
             TestHDAvatar();
 		    ModuleTestInit();
+		    new GameObject("TransactionScheduler").AddComponent<ResPlayerPlugin.TransactionScheduler>();
 
 		}
 

@@ -1,6 +1,5 @@
 using ResTransfer;
 using UnityEngine;
-using QueryResourceRet = Miu.QueryResourceRet;
 
 namespace ModuleTestPlugin
 {

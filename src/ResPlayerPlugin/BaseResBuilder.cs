@@ -1,7 +1,6 @@
 using System;
 using ModuleTestPlugin;
 using ResPlayerPlugin;
-using ResTransferCompontent;
 using SceneMgr;
 using UnityEngine;
 

@@ -1,17 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using NDPluginSystem;
-using SRF;
 
-using Scene;
-using ScenePlayer;
 
-using Framework.Data;
-using HedgehogTeam.EasyTouch;
-using ActionSystem;
 
 namespace ResPlayerPlugin
 {
