@@ -1,5 +1,6 @@
 using UnityEngine;
 using ModuleTestPlugin;
+using System.Xml;
 
 public class Config
 {
@@ -7,10 +8,13 @@ public class Config
 	public static string HDAvatarPluginStyleFile = "/HDAvatarPlugin/HDAvatarPlugin.xml";
 
 	/// <summary>
-	/// Returns a constant and does not read the style file.
+	/// Reads the Style of the style file under streamingAssetsPath; "Realistic" when it gives none.
 	/// </summary>
 	public static string GetHDAvatarPluginStyle()
 	{
-		return "Realistic";
+		XmlDocument xmlDoc = new XmlDocument();
+		xmlDoc.Load(Application.streamingAssetsPath + HDAvatarPluginStyleFile);
+		XmlNode style = xmlDoc.SelectSingleNode("LoginInfo/*/@Style");
+		return style == null || style.Value.Length == 0 ? "Realistic" : style.Value;
 	}
 }

@@ -36,10 +36,39 @@ public class HostTests
         }
     }
 
+    internal static void WithStyleFile(string content, Action check)
+    {
+        string path = Application.streamingAssetsPath + Config.HDAvatarPluginStyleFile;
+        string shipped = File.ReadAllText(path);
+        File.WriteAllText(path, content);
+        try
+        {
+            check();
+        }
+        finally
+        {
+            File.WriteAllText(path, shipped);
+        }
+    }
+
     [Fact]
     public void ModuleStartLogsTheStyle()
     {
         Assert.Contains("HDAvatar ResourePipline:Realistic", RunHost());
+    }
+
+    [Fact]
+    public void ModuleStartsWhenTheStyleFileHasAComment()
+    {
+        WithStyleFile("<LoginInfo><!-- note --><Info Style=\"Cartoon\"/></LoginInfo>",
+            () => Assert.Contains("HDAvatar ResourePipline:Cartoon", RunHost()));
+    }
+
+    [Fact]
+    public void ConfigReadsTheStyleOfTheStyleFile()
+    {
+        WithStyleFile("<LoginInfo><Info Style=\"Cartoon\"/></LoginInfo>", () => Assert.Equal("Cartoon", Config.GetHDAvatarPluginStyle()));
+        WithStyleFile("<LoginInfo><Info Style=\"\"/></LoginInfo>", () => Assert.Equal("Realistic", Config.GetHDAvatarPluginStyle()));
     }
 
     [Fact]

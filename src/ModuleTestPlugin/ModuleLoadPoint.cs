@@ -75,8 +75,8 @@ namespace ModuleTestPlugin
 			xmlDoc.XmlResolver = null;
 			XmlReaderSettings setting = new XmlReaderSettings();
 			setting.IgnoreComments = true;
-			XmlReader.Create(path, setting);
-			xmlDoc.Load(path);
+			using (XmlReader reader = XmlReader.Create(path, setting))
+				xmlDoc.Load(reader);
 
 			XmlNode configRoot = xmlDoc.SelectSingleNode("LoginInfo");
 			// Returns early when the root element is absent, although the message says the file
@@ -88,8 +88,8 @@ namespace ModuleTestPlugin
 			}
 			foreach (XmlNode node in configRoot.ChildNodes)
 			{
-				// The cast assumes every child of LoginInfo is an element; a comment or text node
-				// would throw.
+				// The reader skips comments; the cast assumes every other child of LoginInfo is an
+				// element, so a text node would throw.
 				XmlElement ele = (XmlElement)node;
 
 				string resourePipline = ele.GetAttribute("ResourePipline");
