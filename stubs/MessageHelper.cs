@@ -1,5 +1,5 @@
-// Stand-in for the framework's message bus (MessageHelper): listeners by message name, and a
-// broadcast that calls each listener of that name with the arguments.
+// Stand-in for the framework's message bus (MessageHelper): listeners by message name, added and
+// removed, and a broadcast that calls each listener of that name with the arguments.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +15,15 @@ public static class MessageHelper
             listeners[name] = named = new List<Delegate>();
         }
         named.Add(listener);
+    }
+
+    public static void RemoveListener<T>(string name, Action<T> listener)
+    {
+        List<Delegate> named;
+        if (listeners.TryGetValue(name, out named))
+        {
+            named.Remove(listener);
+        }
     }
 
     public static void BroadcastMsg(string name, object[] args)

@@ -40,7 +40,14 @@ public class HostTests
     {
         string path = Application.streamingAssetsPath + Config.HDAvatarPluginStyleFile;
         string shipped = File.ReadAllText(path);
-        File.WriteAllText(path, content);
+        if (content == null)
+        {
+            File.Delete(path);
+        }
+        else
+        {
+            File.WriteAllText(path, content);
+        }
         try
         {
             check();
@@ -58,10 +65,11 @@ public class HostTests
     }
 
     [Fact]
-    public void ModuleStartsWhenTheStyleFileHasAComment()
+    public void ModuleStartsWhenTheStyleFileHasACommentOrIsMissing()
     {
         WithStyleFile("<LoginInfo><!-- note --><Info Style=\"Cartoon\"/></LoginInfo>",
             () => Assert.Contains("HDAvatar ResourePipline:Cartoon", RunHost()));
+        WithStyleFile(null, () => Assert.Contains("CameraPosInput: 0,0,0", RunHost("menu 模块化测试/测试", "show CameraPosInput")));
     }
 
     [Fact]
@@ -69,6 +77,7 @@ public class HostTests
     {
         WithStyleFile("<LoginInfo><Info Style=\"Cartoon\"/></LoginInfo>", () => Assert.Equal("Cartoon", Config.GetHDAvatarPluginStyle()));
         WithStyleFile("<LoginInfo><Info Style=\"\"/></LoginInfo>", () => Assert.Equal("Realistic", Config.GetHDAvatarPluginStyle()));
+        WithStyleFile(null, () => Assert.Equal("Realistic", Config.GetHDAvatarPluginStyle()));
     }
 
     [Fact]
@@ -154,9 +163,10 @@ public class HostTests
     [Fact]
     public void CloseClosesThePanelAndTheMenuReopensIt()
     {
-        string output = RunHost("menu 模块化测试/测试", "click BnClose", "show TerrainResultText", "menu 模块化测试/测试", "show TerrainResultText");
+        string output = RunHost("menu 模块化测试/测试", "click BnClose", "show TerrainResultText", "menu 模块化测试/测试", "show TerrainResultText", "click AnimalButton");
         Assert.Contains("no object TerrainResultText", output);
         Assert.Contains("TerrainResultText: \n", output);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "OnResLoadFinish"));
     }
 
     [Fact]

@@ -420,7 +420,7 @@ namespace ModuleTestPlugin
 
         void OnDestroy()
         {
-
+            MessageHelper.RemoveListener<LoadResult>("ResLoadFinish", OnResLoadFinish);
         }
     }
 }

@@ -75,12 +75,19 @@ namespace ModuleTestPlugin
 			xmlDoc.XmlResolver = null;
 			XmlReaderSettings setting = new XmlReaderSettings();
 			setting.IgnoreComments = true;
-			using (XmlReader reader = XmlReader.Create(path, setting))
-				xmlDoc.Load(reader);
+			try
+			{
+				using (XmlReader reader = XmlReader.Create(path, setting))
+					xmlDoc.Load(reader);
+			}
+			catch (Exception ex)
+			{
+				Debug.LogError(ex);
+			}
 
 			XmlNode configRoot = xmlDoc.SelectSingleNode("LoginInfo");
-			// Returns early when the root element is absent, although the message says the file
-			// was not found.
+			// Returns early when the file could not be read or its root element is absent, so the
+			// module still initialises.
 			if (configRoot == null)
 			{
 				Debug.LogErrorFormat("HDAvatar file not found!!");

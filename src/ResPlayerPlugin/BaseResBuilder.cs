@@ -19,6 +19,9 @@ namespace ResPlayerPlugin
 
 	    protected SceneNodeType type;
 
+        // One generator for all builders, so loads in the same clock tick get different positions.
+        static System.Random ran = new System.Random();
+
         public BaseResBuilder(Scene scene, BaseResInfo info,SceneNodeType type)
         {
             this.curScene = scene;
@@ -83,7 +86,7 @@ namespace ResPlayerPlugin
                             Debug.LogError("curScene Load Failed Guid:" + resId);
                             // A failed id is dropped from the rotation so that GetNext will not
                             // serve it again.
-                            resInfo.RemoveCurrent();
+                            resInfo.Remove(resId);
                         }
 
                         DateTime endTime = System.DateTime.Now;
@@ -125,8 +128,6 @@ namespace ResPlayerPlugin
                                     // Example: Next(-80,80)/10 gives x in [-8.0, 7.9]; y falls in
                                     // [1.5, 2.9] and z in [-3.0, -0.1]. Terrain and Unity scenes
                                     // keep their own placement.
-                                    System.Random ran = new System.Random();
-
                                     float x = (float)ran.Next(-80, 80) / 10;
                                     float y = (float)ran.Next(15, 30) / 10;
                                     float z = (float)ran.Next(-30, 0) / 10;
@@ -146,7 +147,7 @@ namespace ResPlayerPlugin
                         else
                         {
                             Debug.LogError("CreateSceneNode Failed Guid:" + resId);
-                            resInfo.RemoveCurrent();
+                            resInfo.Remove(resId);
                         }
                         DateTime endTime = System.DateTime.Now;
                         loadResultStr.interval = ExecDateDiff(startTime, endTime);

@@ -53,5 +53,23 @@ namespace ResPlayerPlugin
             // the element that moved into its place.
             lstResId.RemoveAt(index--);
         }
+
+        /// <summary>
+        /// Removes the given id even when GetNext has moved on since it was served, keeping the
+        /// index on the id it was last at.
+        /// </summary>
+        public void Remove(string resId)
+        {
+            int i = lstResId.IndexOf(resId);
+            if (i < 0)
+            {
+                return;
+            }
+            lstResId.RemoveAt(i);
+            if (i <= index)
+            {
+                index--;
+            }
+        }
     }
 }

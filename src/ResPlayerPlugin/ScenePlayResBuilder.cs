@@ -48,8 +48,9 @@ namespace ResPlayerPlugin
                 }
 
 
-                // When DefaultScene or Root is null, the loop target is null and foreach throws;
-                // the catch then drops this id.
+                // With no DefaultScene or Root there is nothing to clear, and the node is still
+                // created.
+                if (SceneMgr.SceneManager.Instance.DefaultScene?.Root != null)
                 foreach (UnityEngine.Transform ob in SceneMgr.SceneManager.Instance.DefaultScene?.Root?.RealObject.transform)
                 {
                     SceneMgr.SceneManager.Instance.DefaultScene.DeleteSceneNode(ob.gameObject);
@@ -75,7 +76,7 @@ namespace ResPlayerPlugin
                         else
                         {
                             Debug.LogError("CreateSceneNode Failed Guid:" + resId);
-                            resInfo.RemoveCurrent();
+                            resInfo.Remove(resId);
                         }
                         DateTime endTime = System.DateTime.Now;
                         loadResultStr.interval = ExecDateDiff(startTime, endTime);
