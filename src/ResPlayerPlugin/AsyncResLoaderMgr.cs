@@ -16,8 +16,7 @@ namespace ResPlayerPlugin
         {
             get
             {
-                bool flag = instance == null;
-                if (flag)
+                if (instance == null)
                 {
                     instance = new AsyncResLoaderMgr();
                 }
@@ -28,8 +27,7 @@ namespace ResPlayerPlugin
         public void AddResLoader(AsyncResLoader loader)
         {
             // Duplicates are ignored, so a loader is updated at most once per frame.
-            bool flag = !this.mLstLoader.Contains(loader);
-            if (flag)
+            if (!this.mLstLoader.Contains(loader))
             {
                 this.mLstLoader.Add(loader);
             }
@@ -37,8 +35,7 @@ namespace ResPlayerPlugin
 
         public void DelResLoader(AsyncResLoader loader)
         {
-            bool flag = this.mLstLoader.Contains(loader);
-            if (flag)
+            if (this.mLstLoader.Contains(loader))
             {
                 this.mLstLoader.Remove(loader);
             }
@@ -54,8 +51,7 @@ namespace ResPlayerPlugin
             for (int i = 0; i < this.mUpdateLoader.Count; i++)
             {
                 AsyncResLoader asyncResLoader = this.mUpdateLoader[i];
-                bool flag = asyncResLoader != null;
-                if (flag)
+                if (asyncResLoader != null)
                 {
                     asyncResLoader.Update();
                 }
@@ -66,8 +62,7 @@ namespace ResPlayerPlugin
         {
             List<IAsyncOperation> list = new List<IAsyncOperation>();
             // A null operation yields an empty list rather than a null entry.
-            bool flag = operation != null;
-            if (flag)
+            if (operation != null)
             {
                 list.Add(operation);
             }
@@ -94,13 +89,11 @@ namespace ResPlayerPlugin
         public void Process<T>(List<T> resBehaviour, float duration, Action finishAction = null, Action<float> progressAction = null) where T : BaseResBuilder
         {
             List<IAsyncOperation> list = new List<IAsyncOperation>();
-            bool flag = resBehaviour != null && resBehaviour.Count > 0;
-            if (flag)
+            if (resBehaviour != null && resBehaviour.Count > 0)
             {
                 for (int i = 0; i < resBehaviour.Count; i++)
                 {
-                    bool flag2 = resBehaviour[i] == null;
-                    if (!flag2)
+                    if (resBehaviour[i] != null)
                     {
                         IAsyncOperation asyncOperation = null;
                         // A builder that throws is logged and skipped, so one failure never stops
@@ -113,8 +106,7 @@ namespace ResPlayerPlugin
                         {
                             Debug.LogError("Res Instantiate error:" + ex.Message + " stackTrace:" + ex.StackTrace);
                         }
-                        bool flag3 = asyncOperation != null;
-                        if (flag3)
+                        if (asyncOperation != null)
                         {
                             list.Add(asyncOperation);
                         }
