@@ -54,7 +54,7 @@ namespace ResPlayerPlugin
                         }
 
                         ProcessNode(scene, info, type);
-                    }, (Action<float>)null);
+                    }, null);
             }
 
         }
@@ -95,7 +95,7 @@ namespace ResPlayerPlugin
                     }
 
                     Process(scene, info, type);
-                }, (Action<float>)null);
+                }, null);
             }
 
         }
