@@ -62,7 +62,7 @@ namespace ResPlayerPlugin
                 return null;
             }
 
-            LoadResult loadResultStr = null;
+            LoadResult loadResult = null;
 
             try
             {
@@ -90,13 +90,13 @@ namespace ResPlayerPlugin
                         }
 
                         DateTime endTime = System.DateTime.Now;
-                        loadResultStr = new LoadResult();
-                        loadResultStr.interval = ExecDateDiff(startTime, endTime);
-                        loadResultStr.result = isSuccess.ToString();
-                        loadResultStr.type = type;
+                        loadResult = new LoadResult();
+                        loadResult.interval = ExecDateDiff(startTime, endTime);
+                        loadResult.result = isSuccess.ToString();
+                        loadResult.type = type;
 
                         operation.isDone = true;
-                        MessageHelper.BroadcastMsg("ResLoadFinish", new object[] { loadResultStr });
+                        MessageHelper.BroadcastMsg("ResLoadFinish", new object[] { loadResult });
 
                     }, null);
                 }
@@ -114,7 +114,7 @@ namespace ResPlayerPlugin
                     this.curScene.CreateSceneNode(resId, type, (SceneNodeDescriptor node, bool isSuccess) => {
                         // A result is created on failure too, so the panel still shows "False" and
                         // the time.
-                        loadResultStr = new LoadResult();
+                        loadResult = new LoadResult();
                         if (isSuccess && node != null)
                         {
                             this.sceneNodeId = node.Guid;
@@ -141,7 +141,7 @@ namespace ResPlayerPlugin
                                 }
                             }
 
-                            loadResultStr.ob = go;
+                            loadResult.ob = go;
                             Debug.Log("CreateSceneNode Success Guid:" + resId);
                         }
                         else
@@ -150,12 +150,12 @@ namespace ResPlayerPlugin
                             resInfo.Remove(resId);
                         }
                         DateTime endTime = System.DateTime.Now;
-                        loadResultStr.interval = ExecDateDiff(startTime, endTime);
-                        loadResultStr.result = isSuccess.ToString();
-                        loadResultStr.type = type;
+                        loadResult.interval = ExecDateDiff(startTime, endTime);
+                        loadResult.result = isSuccess.ToString();
+                        loadResult.type = type;
 
                         operation.isDone = true;
-                        MessageHelper.BroadcastMsg("ResLoadFinish", new object[] { loadResultStr });
+                        MessageHelper.BroadcastMsg("ResLoadFinish", new object[] { loadResult });
                     }, null, null, param);
                 }
             }

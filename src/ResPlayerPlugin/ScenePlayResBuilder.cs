@@ -32,7 +32,7 @@ namespace ResPlayerPlugin
                 return null;
             }
 
-            LoadResult loadResultStr = null;
+            LoadResult loadResult = null;
 
             try
             {
@@ -58,7 +58,7 @@ namespace ResPlayerPlugin
                 
 
             this.curScene.CreateSceneNode(resId, type, (SceneNodeDescriptor node, bool isSuccess) => {
-                        loadResultStr = new LoadResult();
+                        loadResult = new LoadResult();
                         if (isSuccess && node != null)
                         {
                             this.sceneNodeId = node.Guid;
@@ -68,7 +68,7 @@ namespace ResPlayerPlugin
                             {
                                 GameObject go = node.RealObject;
 
-                                loadResultStr.ob = go;
+                                loadResult.ob = go;
                             }
 
                             Debug.Log("CreateSceneNode Success Guid:" + resId);
@@ -79,13 +79,13 @@ namespace ResPlayerPlugin
                             resInfo.Remove(resId);
                         }
                         DateTime endTime = System.DateTime.Now;
-                        loadResultStr.interval = ExecDateDiff(startTime, endTime);
-                        loadResultStr.result = isSuccess.ToString();
-                        loadResultStr.type = type;
-                        loadResultStr.nodemode = true;
+                        loadResult.interval = ExecDateDiff(startTime, endTime);
+                        loadResult.result = isSuccess.ToString();
+                        loadResult.type = type;
+                        loadResult.nodemode = true;
 
                         operation.isDone = true;
-                        MessageHelper.BroadcastMsg("ResLoadFinish", new object[] { loadResultStr });
+                        MessageHelper.BroadcastMsg("ResLoadFinish", new object[] { loadResult });
                     }, null, null,param);
             }
             catch (Exception ex)
