@@ -111,15 +111,15 @@ public class DemoScript : MonoBehaviour
     /// <summary>
     /// Nullable ids are unset until an AddCameraAction call writes them through its out parameter.
     /// </summary>
-    System.Nullable<int> rotateActionID = null;
-    System.Nullable<int> rotateActionID1 = null;
+    int? rotateActionID = null;
+    int? rotateActionID1 = null;
 
-    System.Nullable<int> zoomActionID = null;
-    System.Nullable<int> MoveActionID = null;
+    int? zoomActionID = null;
+    int? MoveActionID = null;
 
-    System.Nullable<int> FoucusActionID = null;
+    int? FoucusActionID = null;
 
-    System.Nullable<int> followPosActionID = null;
-    System.Nullable<int> obstacleAvoidActionID = null;
+    int? followPosActionID = null;
+    int? obstacleAvoidActionID = null;
 
 }
